@@ -6,12 +6,37 @@ using System.Net;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using Servidor;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class Escenario
 {
+    static Backend servidor;
+
+    /// <summary>The backend stand-in, with fresh data, on a free port of this machine (or the one given) reached through the proxy setting.</summary>
+    public static Backend ConServidor(int puerto = 0)
+    {
+        if (puerto == 0) puerto = SinServidor();
+        servidor = new Backend(puerto);
+        servidor.Iniciar();
+        return servidor;
+    }
+
+    /// <summary>Points the proxy at a free port where nothing answers, and gives that port.</summary>
+    public static int SinServidor()
+    {
+        servidor?.Detener();
+        servidor = null;
+        var libre = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        libre.Start();
+        int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
+        libre.Stop();
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + puerto);
+        return puerto;
+    }
+
     /// <summary>A fresh start: no objects, an empty data folder, the user data as given.</summary>
     public static UserDataVO Nuevo(Action<UserDataVO> datos = null)
     {

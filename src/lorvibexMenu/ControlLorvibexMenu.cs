@@ -239,7 +239,7 @@ namespace lorvibexMenu
         public void cerraApp()
         {
             nextScene = "quit";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
         }
 
         public void cerraAppRapido()
@@ -340,7 +340,7 @@ namespace lorvibexMenu
         public void verVideos()
         {
             nextScene = "PlayerVideoScene";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
         }
 
         public void verNotificaciones()
@@ -352,19 +352,19 @@ namespace lorvibexMenu
             SaveSystemUserData.Instance.Save();
 
             nextScene = "playerNotificacionesScene";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
         }
 
         public void verMensajesDePaz()
         {
             nextScene = "introMensajesDePaz";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
         }
 
         public void verNoticias()
         {
             nextScene = "timeLineNoticiasScene";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
         }
 
         public void verDonate()
@@ -381,7 +381,7 @@ namespace lorvibexMenu
         public void verTimeLineTwitter()
         {
             nextScene = "timeLineTwitterScene";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
             GetComponent<EMOpenCloseMotion>().Close();
 
         }
@@ -415,7 +415,7 @@ namespace lorvibexMenu
             SaveSystemUserData.Instance.Save();
 
             nextScene = "mainMenuScene";
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 
 
 
@@ -443,7 +443,7 @@ namespace lorvibexMenu
             nextScene = "loginInterfaceScene";
             SaveSystemUserData.Instance.Save();
 
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f));
+            iTween.CameraFadeTo(iTween.Hash("amount", 0.7f, "onComplete", "irAescena", "onCompleteTarget", gameObject));
             GetComponent<EMOpenCloseMotion>().Close();
 
 

@@ -261,7 +261,7 @@ namespace UnityEngine
         public static void Segundos(float segundos)
         {
             float fin = Time.time + segundos;
-            while (Time.time < fin - 0.001f) Frame();
+            while (Time.time < fin) Frame();
         }
 
         /// <summary>The player taps an object: it becomes the selected one of the EventSystem.</summary>
