@@ -1,7 +1,9 @@
 // Plays a scene's part for the tests: a fresh app start with its own data folder, and objects for
 // the public fields that a scene would set.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using UnityEngine;
@@ -50,7 +52,7 @@ public static class Escenario
         return data;
     }
 
-    /// <summary>The component on a new object, each of its empty public UI fields given a fresh object.</summary>
+    /// <summary>The component on a new object, each of its empty public UI fields given a fresh child object.</summary>
     public static T Crear<T>(string nombre = "Control") where T : MonoBehaviour
     {
         var objeto = new GameObject(nombre);
@@ -59,8 +61,7 @@ public static class Escenario
         foreach (FieldInfo campo in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             if (campo.GetValue(control) != null) continue;
-            var hijo = new GameObject(campo.Name);
-            hijo.AddComponent<EMOpenCloseMotion>();
+            var hijo = Hijo(objeto, campo.Name, typeof(EMOpenCloseMotion));
             if (campo.FieldType == typeof(GameObject))
             {
                 hijo.AddComponent<EMSimpleMotion>();
@@ -82,6 +83,13 @@ public static class Escenario
         var hijo = new GameObject(nombre, componentes);
         hijo.transform.SetParent(padre.transform);
         return hijo;
+    }
+
+    /// <summary>The live children that have a T.</summary>
+    public static List<T> Hijos<T>(Component padre)
+    {
+        return Enumerable.Range(0, padre.transform.childCount).Select(i => padre.transform.GetChild(i).GetComponent<T>())
+            .Where(c => c != null).ToList();
     }
 
     public static void Tocar(GameObject objeto, string metodo)
