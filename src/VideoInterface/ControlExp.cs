@@ -48,6 +48,7 @@ namespace VideoInterface
 
 			// URL is set in Start, which overwrites any value given in the inspector.
 			URL = "http://newsapp.example/phpPruebaUnity/motor.php";
+			comenzarLecturaVideos ();
 		}
 
 		// Update is called once per frame

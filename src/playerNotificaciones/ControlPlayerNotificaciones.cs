@@ -74,6 +74,7 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {	
+		ajustarAspectRatio ();
 	}
 
 	private void ajustarAspectRatio(){

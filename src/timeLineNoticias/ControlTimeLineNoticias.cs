@@ -47,6 +47,7 @@ namespace timeLineNoticias
 		}
 
 		void Update () {
+			ajustarAspectRatio ();
 		}
 		/// <summary>
 		/// The stored orientacion makes each branch run once per change rather than every frame;

@@ -49,6 +49,7 @@ namespace timeLineTwitter
 
 		// Update is called once per frame
 		void Update () {
+			ajustarAspectRatio ();
 		}
 		private void ajustarAspectRatio(){
 			if (Screen.orientation.ToString () == "Portrait" && orientacion != "Portrait") {
@@ -130,10 +131,9 @@ namespace timeLineTwitter
 								// parser gives, for use in the status link.
 								tweetId = kvp.Value.ToString() ;
 							}
-							// The avatar first comes from the author, and a retweet's original
-							// author overrides it, depending on which key the enumeration reaches
-							// last.
-							if (key.Equals ("user")) {
+							// The avatar comes from the author, or for a retweet from its
+							// original author.
+							if (key.Equals ("user") && !parameters.ContainsKey ("retweeted_status")) {
 
 								Hashtable parameters2 = (Hashtable)kvp.Value;
 

@@ -126,7 +126,7 @@ namespace ultimoTweet
 
 								tweetId = kvp.Value.ToString() ;
 							}
-							if (key.Equals ("user")) {
+							if (key.Equals ("user") && !parameters.ContainsKey ("retweeted_status")) {
 
 								Hashtable parameters2 = (Hashtable)kvp.Value;
 

@@ -229,12 +229,14 @@ namespace UnityEngine
         internal class Invocacion { public MonoBehaviour script; public string metodo; public float hora; }
         internal static readonly List<Invocacion> invocaciones = new List<Invocacion>();
         internal static readonly List<Coroutine> rutinas = new List<Coroutine>();
+        internal static readonly List<WWW> pedidos = new List<WWW>();
 
         /// <summary>One frame: Start for new scripts, Update, coroutines, then the due Invokes.</summary>
         public static void Frame()
         {
             // The replies of this machine arrive before the next frame, well before any timer of the scripts.
-            foreach (Coroutine r in rutinas.Where(r => r.espera != null).ToList()) r.espera.Esperar();
+            foreach (WWW pedido in pedidos.ToList()) pedido.Esperar();
+            pedidos.Clear();
             Time.time += Time.deltaTime;
             var scripts = GameObject.todos.Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.componentes.OfType<MonoBehaviour>()).ToList();
@@ -281,6 +283,7 @@ namespace UnityEngine
             foreach (GameObject g in GameObject.todos.ToList()) Object.Destroy(g);
             invocaciones.Clear();
             rutinas.Clear();
+            pedidos.Clear();
             Input.teclas.Clear();
             Time.time = 0;
             Application.loadedLevelName = "";
@@ -425,6 +428,7 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             tarea = Task.Run(() => Pedir(url, form));
+            Escena.pedidos.Add(this);
         }
 
         void Pedir(string url, WWWForm form)
