@@ -47,6 +47,7 @@ public class NotificacionesTests
         Assert.Equal("Aviso 30", primero.textoNotificacion.text);
         Assert.True(primero.imgVideo.activeSelf && !primero.imgLink.activeSelf && !primero.imgInfo.activeSelf);
         Assert.True(Paginador(control).botonNext.activeSelf && !Paginador(control).botonPrev.activeSelf);
+        Assert.Equal(800, control.miCanvas.GetComponent<CanvasScaler>().referenceResolution.x);
 
         Paginador(control).cambiarPagina();
         Escena.Segundos(0.6f);

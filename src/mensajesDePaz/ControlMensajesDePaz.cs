@@ -179,6 +179,16 @@ public class ControlMensajesDePaz : MonoBehaviour {
 		Invoke ("compartirMensajeAredes",1f);
 	}
 
+	/// <summary>
+	/// Hands the captured image to the device to share it, and brings the buttons back.
+	/// </summary>
+	private void compartirMensajeAredes(){
+		Application.OpenURL ("file://" + path);
+		botonSigMensaje.SetActive(true);
+		botonShare.SetActive(true);
+		botonCerrar.SetActive(true);
+	}
+
 	void FadeComplete () {
 		iTween.CameraFadeDestroy();
 	}
