@@ -141,7 +141,7 @@ namespace mainMenu
 		public void cerraApp()
 		{
 			nextScene = "quit";
-			iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+			iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 		}
 
 		public void cerraAppRapido()
@@ -162,7 +162,7 @@ namespace mainMenu
 		public void verVideos()
 		{
 			nextScene = "PlayerVideoScene";
-			iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+			iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 		}
 
         public void verNotificaciones()
@@ -176,13 +176,13 @@ namespace mainMenu
 		public void verMensajesDePaz()
 		{
 			nextScene = "introMensajesDePaz";
-			iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+			iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 		}
 
 		public void verNoticias()
 		{
 			nextScene = "timeLineNoticiasScene";
-			iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+			iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 		}
 
 		public void verDonate()
@@ -206,7 +206,7 @@ namespace mainMenu
 		public void verTimeLineTwitter()
 		{
 			nextScene = "timeLineTwitterScene";
-			iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+			iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 			GetComponent<EMOpenCloseMotion> ().Close ();
 		}
 
@@ -215,7 +215,7 @@ namespace mainMenu
 			data.modoEvento = "1";
 			nextScene = "lorvibexMenuScene";
             SaveSystemUserData.Instance.Save();
-			iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+			iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 		}
 
 		public void irAconfigApp()
@@ -231,7 +231,7 @@ namespace mainMenu
             data.programaDiaList = new ArrayList();
             nextScene = "loginInterfaceScene";
             SaveSystemUserData.Instance.Save();
-            iTween.CameraFadeTo(iTween.Hash("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
+            iTween.CameraFadeTo(iTween.Hash ("amount", 0.7, "onComplete", "irAescena", "onCompleteTarget", gameObject));
 			GetComponent<EMOpenCloseMotion> ().Close ();
 		}
 

@@ -302,7 +302,7 @@ namespace UnityEngine
         public Vector3 eulerAngles;
 
         public Transform parent { get { return padre; } }
-        /// <summary>Host and scripts alike: the children, in order.</summary>
+        /// <summary>Host only: the children, in order.</summary>
         public int childCount { get { return hijos.Count; } }
         public Transform GetChild(int index) { return hijos[index]; }
 
@@ -600,10 +600,7 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     }
 
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-    }
+    public struct Quaternion { }
 
     public struct Color
     {
