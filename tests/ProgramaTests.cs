@@ -60,4 +60,16 @@ public class ProgramaTests
         Escena.Segundos(1);
         Assert.Equal("Martes 10", control.nombreDiaText.text);
     }
+
+    [Fact]
+    public void ConUnSoloDiaNoHayNext()
+    {
+        Escenario.Nuevo();
+        var servidor = Escenario.ConServidor();
+        ((Newtonsoft.Json.Linq.JArray)servidor.programa["SPANISH"]).RemoveAt(1);
+        ((Newtonsoft.Json.Linq.JArray)servidor.programa["SPANISH"]).RemoveAt(1);
+        Assert.False(Pantalla().botonNext.activeSelf);
+        Escena.Limpiar();
+        Assert.False(Pantalla().botonNext.activeSelf);
+    }
 }

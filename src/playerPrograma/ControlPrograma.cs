@@ -53,6 +53,7 @@ namespace playerPrograma{
 			// indiceDia starts at 0, so the first stored day is shown.
 			nombreDiaText.text = (string)nombreDiaList[indiceDia];
 			pruebaText.text = (string)programaDiaList[indiceDia];
+			botonNext.SetActive (programaDiaList.Count > 1);
 			contenedorProgama.GetComponent<EMOpenCloseMotion> ().Open ();
 		}
 
@@ -112,6 +113,7 @@ namespace playerPrograma{
 					nombreDiaText.text = (string)nombreDiaList[indiceDia];
 					pruebaText.text = (string)programaDiaList[indiceDia];
 						}
+					botonNext.SetActive (programaDiaList.Count > 1);
 					botonMostrarPrograma.gameObject.SetActive(true);
 					contenedorProgama.GetComponent<EMOpenCloseMotion> ().Open ();
 				}else{
