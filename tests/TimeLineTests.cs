@@ -175,6 +175,21 @@ public class TimeLineTests
     }
 
     [Fact]
+    public void ElBannerSinTweetsQueMostrarReintenta()
+    {
+        Escenario.Nuevo();
+        var servidor = Escenario.ConServidor();
+        var tweets = (Newtonsoft.Json.Linq.JArray)servidor.feeds["timeLineEvent.php"];
+        var tweet = tweets[1];
+        tweet.Remove();
+        var banner = Escenario.Crear<UltimoTweet>();
+        Escena.Frames(4);
+        tweets.Add(tweet);
+        Escena.Segundos(12.5f);
+        Assert.Equal("Hoy: mesas de diálogo", banner.textoTweet.text);
+    }
+
+    [Fact]
     public void LaListaDeVideosCreaUnPanelPorImagenYEscapeSale()
     {
         Escenario.Nuevo();

@@ -87,7 +87,7 @@ namespace ultimoTweet
 
 			if (www.error == null) {
 
-				if (www.text != string.Empty && www.text != "vacio") {
+				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
 
 					string json = www.text;
 
@@ -174,11 +174,15 @@ namespace ultimoTweet
 						}
 					}
 					StopCoroutine ("getTimeLine");
-					mostrarTweet();
+					if (miTimeLine.Count > 0) {
+						mostrarTweet();
+					} else {
+						Invoke ("comenzarGetTimeLine", 12);
+					}
 				} else {
 					StopCoroutine ("getTimeLine");
-					// An empty or "vacio" reply and a network error both schedule a new fetch in
-					// 12 seconds, with no limit on retries.
+					// An empty or "vacio" reply, one with no post to show and a network error all
+					// schedule a new fetch in 12 seconds, with no limit on retries.
 					Invoke ("comenzarGetTimeLine", 12);
 				}
 			} else {
@@ -196,7 +200,7 @@ namespace ultimoTweet
 
 			comenzar = true;
 			// Random.Range with int bounds excludes the maximum, giving an index from 0 to
-			// Count-1; with no posts it gives 0, and Update would then index an empty list.
+			// Count-1; it is only called with at least one post.
 			tweetRandom = Random.Range (0, miTimeLine.Count);
 
 		}
