@@ -116,8 +116,8 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 		if (www.error == null) {
 			CancelInvoke("managerErrorIOS");
 			// The server answers "vacio" when there are no items; it is treated like an empty
-			// reply.
-			if(www.text != string.Empty && www.text != "vacio"){
+			// reply, as is one that is not a JSON array.
+			if(www.text != string.Empty && www.text != "vacio" && easy.JSON.JsonDecode(www.text) is ArrayList){
 				CancelInvoke("managerErrorIOS");
 				idNotificacionList = new ArrayList ();
 				tipoNotificacionList = new ArrayList ();

@@ -98,15 +98,14 @@ namespace timeLineNoticias
 				CancelInvoke ("managerErrorIOS");
 
 				// The literal "vacio" is how the server reports an empty feed and is handled the
-				// same as an empty body.
-				if (www.text != string.Empty && www.text != "vacio") {
+				// same as an empty body or one that is not a JSON array.
+				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
 
 					CancelInvoke ("managerErrorIOS");
 
 					string json = www.text;
 
-					// The cast assumes the top-level JSON is an array of objects; any other shape
-					// throws here and the loading icon stays.
+					// A reply that is not a JSON array took the retry path above.
 					ArrayList rawData = (ArrayList)JSON.JsonDecode (json);
 
 					for (int i = 0; i < rawData.Count; i++) {

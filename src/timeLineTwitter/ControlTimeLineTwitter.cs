@@ -88,7 +88,7 @@ namespace timeLineTwitter
 			if (www.error == null) {
 				
 				CancelInvoke ("managerErrorIOS");
-				if (www.text != string.Empty && www.text != "vacio") {
+				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
 
 					CancelInvoke ("managerErrorIOS");
 
