@@ -148,7 +148,7 @@ public class MenuTests
         Escenario.Nuevo(d => { d.modoEvento = "1"; d.email = "ana@correo.example"; });
         Application.internetReachability = NetworkReachability.NotReachable;
         menu = MenuEvento();
-        Assert.True(Abierto(menu.panelDescargarCredencial));
+        Assert.False(Abierto(menu.panelDescargarCredencial));
         Assert.Equal("", SaveSystemUserData.Instance.Data.descargoCredencial);
     }
 

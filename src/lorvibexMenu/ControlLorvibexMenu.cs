@@ -288,6 +288,10 @@ namespace lorvibexMenu
                     panelDescargarCredencial.GetComponent<EMOpenCloseMotion>().Close();
                     OnLoadCredencial();
                 }
+                else
+                {
+                    panelDescargarCredencial.GetComponent<EMOpenCloseMotion>().Close();
+                }
             });
         }
 
