@@ -17,6 +17,7 @@ namespace Privato
 
             if (instance == null)
             {
+                instance = this;
                 DontDestroyOnLoad(gameObject);
             }
             else if (instance != this)
