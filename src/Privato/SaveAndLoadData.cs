@@ -122,9 +122,7 @@ namespace Privato
         public void SaveTexture(Texture2D picture, string filename)
         {
 
-            byte[] bytes;
-            bytes = picture.EncodeToPNG();
-            this.Serialize(filename, bytes);
+            this.Serialize(filename, picture.EncodeToPNG());
         }
         /// <summary>
         /// Load texture from filename and convert to T texture

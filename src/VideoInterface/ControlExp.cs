@@ -86,15 +86,12 @@ namespace VideoInterface
 
 					slectItems = "Seleccione un Video";
 
-					string mielement = www.text;
 					// The reply holds records separated by '~'; only the first record is read.
-					string[] jsontemp = mielement.Split('~');
+					string[] jsontemp = www.text.Split('~');
 
 					for (int i = 0; i < 1; i++) {
 
-						string mijson = jsontemp[i];
-
-						Dictionary<string, object> dict = MiniJSON.Json.Deserialize(mijson) as Dictionary<string, object>;
+						Dictionary<string, object> dict = MiniJSON.Json.Deserialize(jsontemp[i]) as Dictionary<string, object>;
 						string nombreVideo = (string)dict["nombreVideo"];
 						string urlVideo = (string)dict["urlVideo"];
 						string imgVideo = (string)dict["imgVideo"];

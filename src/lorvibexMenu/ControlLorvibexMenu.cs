@@ -117,10 +117,7 @@ namespace lorvibexMenu
 
                 CancelInvoke("reintentarGetConfigApp");
 
-                string jSon = www.text;
-
-                string salida = jSon;
-                var dict = Json.Deserialize(salida) as Dictionary<string, object>;
+                var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
 
                 // Twitter and news links go into saved user data, while donate and Facebook links
                 // live only in this instance and stay null until a reply arrives.
@@ -373,8 +370,7 @@ namespace lorvibexMenu
 
         public void verDonate()
         {
-            string str = donateConfigApp;
-            Application.OpenURL(str);
+            Application.OpenURL(donateConfigApp);
         }
 
         public void verFacebook()
@@ -393,8 +389,7 @@ namespace lorvibexMenu
 
         public void verDonateWeb()
         {
-            string str = donateConfigApp;
-            Application.OpenURL(str);
+            Application.OpenURL(donateConfigApp);
             cambiarAmodoNormal();
         }
 

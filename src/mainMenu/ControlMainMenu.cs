@@ -96,9 +96,7 @@ namespace mainMenu
 			yield return www;
 			if (www.error == null) {
 				CancelInvoke("reintentarGetConfigApp");
-				var json = www.text;
-				var jsonString = json;
-				var jsonObject = MiniJSON.Json.Deserialize (jsonString) as Dictionary<string, object>;
+				var jsonObject = MiniJSON.Json.Deserialize (www.text) as Dictionary<string, object>;
 				data.twitterConfigApp = (string)(jsonObject ["twitterConfigApp"]);
 				data.noticiasConfigApp = (string)(jsonObject ["noticiasConfigApp"]);
 				donateConfigApp = (string)(jsonObject ["donateConfigApp"]);
@@ -187,8 +185,7 @@ namespace mainMenu
 
 		public void verDonate()
 		{
-			String auxURL = donateConfigApp;
-			Application.OpenURL (auxURL);
+			Application.OpenURL (donateConfigApp);
 		}
 
 		public void verFacebook()

@@ -111,19 +111,13 @@ public class ControlMensajesDePaz : MonoBehaviour {
 		if (www.error == null) {
 			if(www.text != string.Empty){
 				
-				string result = www.text;
-				Dictionary<string, object> dicJSON = Json.Deserialize (result) as Dictionary<string, object>;
-				string moralhoy;
-				moralhoy = (string)dicJSON["textoMensajesDePaz"];
+				Dictionary<string, object> dicJSON = Json.Deserialize (www.text) as Dictionary<string, object>;
 
 				// Quotes and authors are paired by position, so both server strings must hold the
 				// same number of '|' entries or the author lookup can run past the end.
-				moraleja = moralhoy.Split('|');
+				moraleja = ((string)dicJSON["textoMensajesDePaz"]).Split('|');
 
-				string miautor;
-				miautor = (string)dicJSON["autorMensajesDePaz"];
-				
-				autorList = miautor.Split('|');
+				autorList = ((string)dicJSON["autorMensajesDePaz"]).Split('|');
 
 				comenzarRelato = true;
 				// indiceMoraleja starts at 0 here because the field is never set before the first

@@ -126,8 +126,7 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 				idVideoNotificacionList = new ArrayList ();
 
 
-				string result = www.text;
-				ArrayList lstPlan = (ArrayList)easy.JSON.JsonDecode(result);
+				ArrayList lstPlan = (ArrayList)easy.JSON.JsonDecode(www.text);
 
 				for(int i=0; i<lstPlan.Count; i++){
 					string idNotificacion=string.Empty;

@@ -70,12 +70,11 @@ namespace playerPrograma{
 			if (www.error == null) {
 				if(www.text != string.Empty && www.text != "vacio"){
 				
-					string result = www.text;
 					idProgramaList = new ArrayList ();
 					nombreDiaList = new ArrayList();
 					programaDiaList = new ArrayList ();
 					
-					ArrayList lstPlan = (ArrayList)easy.JSON.JsonDecode(result);
+					ArrayList lstPlan = (ArrayList)easy.JSON.JsonDecode(www.text);
 					
 					for(int i=0; i<lstPlan.Count; i++){
 						string idPrograma=string.Empty;

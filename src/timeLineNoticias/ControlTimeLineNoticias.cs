@@ -85,9 +85,8 @@ namespace timeLineNoticias
 			// every finished path cancels it.
 			Invoke ("managerErrorIOS", 12);
 
-			string miUrl = data.noticiasConfigApp;
-			WWW www2 = new WWW (miUrl);
-			StartCoroutine (getTimeLine (www2));
+			WWW www = new WWW (data.noticiasConfigApp);
+			StartCoroutine (getTimeLine (www));
 		
 		}
 		private IEnumerator getTimeLine (WWW www)
@@ -103,14 +102,11 @@ namespace timeLineNoticias
 
 					CancelInvoke ("managerErrorIOS");
 
-					string json = www.text;
-
 					// A reply that is not a JSON array took the retry path above.
-					ArrayList rawData = (ArrayList)JSON.JsonDecode (json);
+					ArrayList rawData = (ArrayList)JSON.JsonDecode (www.text);
 
 					for (int i = 0; i < rawData.Count; i++) {
 					
-						bool pasa = false;
 						string texto = string.Empty;
 						string fecha = string.Empty;
 						string tweetId = string.Empty;

@@ -76,9 +76,8 @@ namespace timeLineTwitter
 			// arrives.
 			Invoke ("managerErrorIOS", 12);
 
-			string miUrl = "http://www.newsapp.example/phpNewsApp/timeLineTwitter/timeLineSpanish.php";
-			WWW www2 = new WWW (miUrl);
-			StartCoroutine (getTimeLine (www2));
+			WWW www = new WWW ("http://www.newsapp.example/phpNewsApp/timeLineTwitter/timeLineSpanish.php");
+			StartCoroutine (getTimeLine (www));
 		
 		}
 		private IEnumerator getTimeLine (WWW www)
@@ -92,9 +91,7 @@ namespace timeLineTwitter
 
 					CancelInvoke ("managerErrorIOS");
 
-					string json = www.text;
-
-					ArrayList rawData = (ArrayList)JSON.JsonDecode (json);
+					ArrayList rawData = (ArrayList)JSON.JsonDecode (www.text);
 
 
 					for (int i = 0; i < rawData.Count; i++) {

@@ -76,9 +76,8 @@ namespace ultimoTweet
 
 			listaDeTweet = new List<GameObject> ();
 
-			string miUrl = "http://www.newsapp.example/phpPruebaUnity/timeLineEvent.php";
-			WWW www2 = new WWW (miUrl);
-			StartCoroutine (getTimeLine (www2));
+			WWW www = new WWW ("http://www.newsapp.example/phpPruebaUnity/timeLineEvent.php");
+			StartCoroutine (getTimeLine (www));
 
 		}
 		private IEnumerator getTimeLine (WWW www)
@@ -89,9 +88,7 @@ namespace ultimoTweet
 
 				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
 
-					string json = www.text;
-
-					ArrayList rawData = (ArrayList)JSON.JsonDecode (json);
+					ArrayList rawData = (ArrayList)JSON.JsonDecode (www.text);
 
 
 					for (int i = 0; i < rawData.Count; i++) {
