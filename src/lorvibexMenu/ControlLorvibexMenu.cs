@@ -50,7 +50,7 @@ namespace lorvibexMenu
             iconoNewNotification.SetActive(false);
             // Hidden until OnLoadCredencial runs, which only happens once a credential image has
             // been saved.
-            transform.Find("PanelMenu").gameObject.transform.Find("ButtonShowCredencial").gameObject.SetActive(false);
+            transform.Find("PanelMenu").Find("ButtonShowCredencial").gameObject.SetActive(false);
 
             if (data.descargoCredencial == "true")
             {
@@ -298,7 +298,7 @@ namespace lorvibexMenu
             // in sync.
             rawimage.texture = textureFromSprite(ImageManager.Instance.LoadSprite("credencial.dat"));
 
-            transform.Find("PanelMenu").gameObject.transform.Find("ButtonShowCredencial").gameObject.SetActive(true);
+            transform.Find("PanelMenu").Find("ButtonShowCredencial").gameObject.SetActive(true);
 
             nombreYApellidoVip.text = data.nombresParticipante + " " + data.apellidosParticipante;
 

@@ -213,14 +213,14 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 			GameObject tmpPanelNotificacion = (GameObject)Instantiate (panelNotificacion, panelNotificacion.transform.position , panelNotificacion.transform.rotation);
 			tmpPanelNotificacion.GetComponent<PanelNotificacion>().recibirDatos(panelDetalleNotificacion, (string)descripcionNotificacionList[i],(string)descripcionDetalleNotificacionList[i],(string)idVideoNotificacionList[i],(string)tipoNotificacionList[i],
 			                                                                     panelMenuIzquierda, panelListNotificaciones);
-			tmpPanelNotificacion.transform.SetParent (gameObject.transform,false);
+			tmpPanelNotificacion.transform.SetParent (transform,false);
 			listaNotificaciones.Add (tmpPanelNotificacion);
 
 		}
 
 		GameObject tmpPanelPaginador = (GameObject)Instantiate (panelPaginador, panelPaginador.transform.position , panelPaginador.transform.rotation);
 		tmpPanelPaginador.GetComponent<PanelPaginador> ().recibirDatos (gameObject);
-		tmpPanelPaginador.transform.SetParent (gameObject.transform,false);
+		tmpPanelPaginador.transform.SetParent (transform,false);
 		miPaginador = tmpPanelPaginador;
 		// Hides Next past the last full page, and on the last full page when nothing remains; with
 		// 30 items page 3 holds the 6 extra and has no Next.

@@ -33,7 +33,7 @@ namespace playerPrograma{
 		// Use this for initialization
 		void Start () {
 			botonPrev.SetActive (false);
-			botonMostrarPrograma.gameObject.SetActive(false);
+			botonMostrarPrograma.SetActive(false);
 			data = SaveSystemUserData.Instance.Data;
 		
 			// Any non-empty descargoPrograma means the programme is already stored, so no network
@@ -47,7 +47,7 @@ namespace playerPrograma{
 		}
 
 		private void llenarPrograma(){
-			botonMostrarPrograma.gameObject.SetActive(true);
+			botonMostrarPrograma.SetActive(true);
 			nombreDiaList = data.nombreDiaList;
 			programaDiaList = data.programaDiaList;
 			// indiceDia starts at 0, so the first stored day is shown.
@@ -113,7 +113,7 @@ namespace playerPrograma{
 					pruebaText.text = (string)programaDiaList[indiceDia];
 						}
 					botonNext.SetActive (programaDiaList.Count > 1);
-					botonMostrarPrograma.gameObject.SetActive(true);
+					botonMostrarPrograma.SetActive(true);
 					contenedorProgama.GetComponent<EMOpenCloseMotion> ().Open ();
 				}else{
 					Debug.Log("no hay programa");

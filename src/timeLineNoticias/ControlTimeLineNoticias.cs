@@ -197,8 +197,8 @@ namespace timeLineNoticias
 				GameObject tweetTemp = listaDeNoticias [i];
 				// Panels are looked up by child name, so the prefab must keep children called
 				// TextTitulo and TextContenido.
-				tweetTemp.GetComponent<PanelNoticia> ().transform.Find ("TextTitulo").GetComponent<Text> ().fontSize = tamanoFuente;
-				tweetTemp.GetComponent<PanelNoticia> ().transform.Find ("TextContenido").GetComponent<Text>().enabled = mostrarFecha;
+				tweetTemp.transform.Find ("TextTitulo").GetComponent<Text> ().fontSize = tamanoFuente;
+				tweetTemp.transform.Find ("TextContenido").GetComponent<Text>().enabled = mostrarFecha;
 
 			}
 		}

@@ -226,7 +226,7 @@ namespace timeLineTwitter
 				GameObject tweetTemp = listaDeTweet [i];
 				// The prefab must have a child named TextTweet; the date can be hidden in
 				// portrait.
-				tweetTemp.GetComponent<PanelTweet> ().transform.Find ("TextTweet").GetComponent<Text> ().fontSize = tamanoFuente;
+				tweetTemp.transform.Find ("TextTweet").GetComponent<Text> ().fontSize = tamanoFuente;
 				tweetTemp.GetComponent<PanelTweet> ().fechaTweet.enabled = mostrarFecha;
 
 			}
