@@ -59,7 +59,7 @@ namespace timeLineNoticias
 				// Reference resolution is swapped, 450x800 in portrait and 800x450 in landscape,
 				// so the scaler keeps the same units when rotated.
 				miCanvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2 (450,800);
-				escalarListaTweet (22,false);
+				escalarListaNoticias (22,false);
 				orientacion = "Portrait";
 				PanelPortrait.SetActive (true);
 			}
@@ -67,7 +67,7 @@ namespace timeLineNoticias
 			
 				miCanvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2 (800,450);
 
-				escalarListaTweet (22,true);
+				escalarListaNoticias (22,true);
 				orientacion = "Landscape";
 				PanelPortrait.SetActive (false);
 			}
@@ -107,10 +107,10 @@ namespace timeLineNoticias
 
 					for (int i = 0; i < rawData.Count; i++) {
 					
-						string texto = string.Empty;
-						string fecha = string.Empty;
-						string tweetId = string.Empty;
-						string fotoTweet = string.Empty;
+						string titulo = string.Empty;
+						string img = string.Empty;
+						string url = string.Empty;
+						string contenido = string.Empty;
 
 						Hashtable parameters = (Hashtable)rawData [i];
 
@@ -118,32 +118,29 @@ namespace timeLineNoticias
 
 							string key = (string)kvp.Key;
 
-							// The server's key names do not match the local variable names:
-							// imgTemp goes into fecha and ends up as the image URL, urlTemp
-							// becomes the link and contenidoTemp the body text.
 							if (key.Equals ("imgTemp")) {
 
-								fecha = (string)kvp.Value;
+								img = (string)kvp.Value;
 							}
 							if (key.Equals ("tituloTemp")) {
 
-								texto = (string)kvp.Value;
+								titulo = (string)kvp.Value;
 							}
 							if (key.Equals ("urlTemp")) {
 
-								tweetId = kvp.Value.ToString() ;
+								url = kvp.Value.ToString() ;
 							}
 							if (key.Equals ("contenidoTemp")) {
 
-								fotoTweet = kvp.Value.ToString();
+								contenido = kvp.Value.ToString();
 							}
 						}
 						// Items are added even when a key is missing, so an absent field becomes
 						// an empty string and the lists stay aligned.
-						miTituloList.Add (texto);
-						miImgList.Add (fecha);
-						miUrlList.Add (tweetId);
-						miContenidoList.Add (fotoTweet);
+						miTituloList.Add (titulo);
+						miImgList.Add (img);
+						miUrlList.Add (url);
+						miContenidoList.Add (contenido);
 					}
 
 					iconoLoading.SetActive (false);
@@ -191,14 +188,14 @@ namespace timeLineNoticias
 			orientacion = "";
 		}
 
-		public void escalarListaTweet(int tamanoFuente,bool mostrarFecha){
+		public void escalarListaNoticias(int tamanoFuente,bool mostrarContenido){
 
 			for (int i = 0; i < listaDeNoticias.Count; i++) {
-				GameObject tweetTemp = listaDeNoticias [i];
+				GameObject noticiaTemp = listaDeNoticias [i];
 				// Panels are looked up by child name, so the prefab must keep children called
 				// TextTitulo and TextContenido.
-				tweetTemp.transform.Find ("TextTitulo").GetComponent<Text> ().fontSize = tamanoFuente;
-				tweetTemp.transform.Find ("TextContenido").GetComponent<Text>().enabled = mostrarFecha;
+				noticiaTemp.transform.Find ("TextTitulo").GetComponent<Text> ().fontSize = tamanoFuente;
+				noticiaTemp.transform.Find ("TextContenido").GetComponent<Text>().enabled = mostrarContenido;
 
 			}
 		}
