@@ -50,7 +50,7 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 	private ArrayList tipoNotificacionList = new ArrayList ();
 	private ArrayList descripcionNotificacionList = new ArrayList ();
 	private ArrayList descripcionDetalleNotificacionList = new ArrayList ();
-	private ArrayList idVideoNotificacionList = new ArrayList ();
+	private ArrayList urlNotificacionList = new ArrayList ();
 	private string URL;
 	private UserDataVO data;
 	/// <summary>
@@ -123,21 +123,21 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 				tipoNotificacionList = new ArrayList ();
 				descripcionNotificacionList = new ArrayList ();
 				descripcionDetalleNotificacionList = new ArrayList ();
-				idVideoNotificacionList = new ArrayList ();
+				urlNotificacionList = new ArrayList ();
 
 
-				ArrayList lstPlan = (ArrayList)easy.JSON.JsonDecode(www.text);
+				ArrayList lstNotificaciones = (ArrayList)easy.JSON.JsonDecode(www.text);
 
-				for(int i=0; i<lstPlan.Count; i++){
+				for(int i=0; i<lstNotificaciones.Count; i++){
 					string idNotificacion=string.Empty;
 					string tipoNotificacion=string.Empty;
 					string descripcionNotificacion = string.Empty;
 					string descripcionDetalleNotificacion = string.Empty;
 					string urlNotificacion = string.Empty;
 					string cantidad = string.Empty;
-					Hashtable trozoLstPlan = (Hashtable)lstPlan[i];
+					Hashtable trozoLstNotificaciones = (Hashtable)lstNotificaciones[i];
 
-					foreach (DictionaryEntry Item in trozoLstPlan) {
+					foreach (DictionaryEntry Item in trozoLstNotificaciones) {
 						
 						string nombreClave = (string) Item.Key;
 
@@ -179,7 +179,7 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 					tipoNotificacionList.Add (tipoNotificacion);
 					descripcionNotificacionList.Add (descripcionNotificacion);
 					descripcionDetalleNotificacionList.Add (descripcionDetalleNotificacion);
-					idVideoNotificacionList.Add (urlNotificacion);
+					urlNotificacionList.Add (urlNotificacion);
 				}
 				// Items are appended in server order; the five lists stay aligned by index.
 				crearListaNotificaciones ();
@@ -211,7 +211,7 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 		for(int i = 0 ; i < idNotificacionList.Count ; i++){
 			
 			GameObject tmpPanelNotificacion = (GameObject)Instantiate (panelNotificacion, panelNotificacion.transform.position , panelNotificacion.transform.rotation);
-			tmpPanelNotificacion.GetComponent<PanelNotificacion>().recibirDatos(panelDetalleNotificacion, (string)descripcionNotificacionList[i],(string)descripcionDetalleNotificacionList[i],(string)idVideoNotificacionList[i],(string)tipoNotificacionList[i],
+			tmpPanelNotificacion.GetComponent<PanelNotificacion>().recibirDatos(panelDetalleNotificacion, (string)descripcionNotificacionList[i],(string)descripcionDetalleNotificacionList[i],(string)urlNotificacionList[i],(string)tipoNotificacionList[i],
 			                                                                     panelMenuIzquierda, panelListNotificaciones);
 			tmpPanelNotificacion.transform.SetParent (transform,false);
 			listaNotificaciones.Add (tmpPanelNotificacion);

@@ -14,7 +14,7 @@ public class PanelNotificacion : MonoBehaviour {
 	public Text textoNotificacion;
 
 	private string miLink;
-	private string tipoNitificacion;
+	private string tipoNotificacion;
 	public GameObject panelDetalleNotificacion;
 	private GameObject panelMenuIzquierda;
 	private GameObject panelListNotificaciones;
@@ -31,21 +31,21 @@ public class PanelNotificacion : MonoBehaviour {
 	
 	}
 
-	public void recibirDatos(GameObject miPanel, string textoSimpleNotificacion, string pPescripcionDetalleNotificacion,
-	                         string pLink, string pTipoNitificacion,GameObject pPanelMenuIzquierda, GameObject pPanelListNotificaciones){
+	public void recibirDatos(GameObject miPanel, string textoSimpleNotificacion, string pDescripcionDetalleNotificacion,
+	                         string pLink, string pTipoNotificacion,GameObject pPanelMenuIzquierda, GameObject pPanelListNotificaciones){
 
 		panelDetalleNotificacion = miPanel;
 		textoNotificacion.text = textoSimpleNotificacion;
-		descripcionDetalleNotificacion = pPescripcionDetalleNotificacion;
+		descripcionDetalleNotificacion = pDescripcionDetalleNotificacion;
 		miLink = pLink;
 		panelMenuIzquierda = pPanelMenuIzquierda;
 		panelListNotificaciones = pPanelListNotificaciones;
-		tipoNitificacion = pTipoNitificacion;
+		tipoNotificacion = pTipoNotificacion;
 		imgVideo.SetActive (false);
 		imgLink.SetActive (false);
 		imgInfo.SetActive (false);
 		// Only one type icon is shown; unknown types show none.
-		switch (pTipoNitificacion) {
+		switch (pTipoNotificacion) {
 		case "information":
 			imgInfo.SetActive(true);
 			break;
@@ -64,7 +64,7 @@ public class PanelNotificacion : MonoBehaviour {
 	/// Reuses one detail panel for every row: refills it, opens it and hides the menu and the list.
 	/// </summary>
 	public void mostroDetalleNotificacion(){
-		panelDetalleNotificacion.GetComponent<PanleDetalleNotificacion> ().recibirDatos (descripcionDetalleNotificacion, miLink, tipoNitificacion);
+		panelDetalleNotificacion.GetComponent<PanleDetalleNotificacion> ().recibirDatos (descripcionDetalleNotificacion, miLink, tipoNotificacion);
 		panelDetalleNotificacion.GetComponent<EMOpenCloseMotion> ().Open ();
 		panelMenuIzquierda.GetComponent<EMOpenCloseMotion> ().Close ();
 		panelListNotificaciones.GetComponent<EMOpenCloseMotion> ().Close ();

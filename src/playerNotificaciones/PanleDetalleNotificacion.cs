@@ -25,7 +25,7 @@ using Privato;
 			
 		}
 
-		public void recibirDatos(string descripcionDetalleNotificacion, string pLink,string pTipoNitificacion){
+		public void recibirDatos(string descripcionDetalleNotificacion, string pLink,string pTipoNotificacion){
 			textoDetalleNotificacion.text = descripcionDetalleNotificacion;
 			miLink = pLink;
 			transform.Find("ButtonVerLink").gameObject.SetActive (false);
@@ -33,7 +33,7 @@ using Privato;
 			// With no link both buttons stay hidden; any type other than "link" with a link is
 			// shown as a video.
 			if (!string.IsNullOrEmpty (miLink)) {
-				if(pTipoNitificacion == "link"){
+				if(pTipoNotificacion == "link"){
 					transform.Find("ButtonVerLink").gameObject.SetActive (true);
 				}else {
 					transform.Find ("ButtonVerVideo").gameObject.SetActive (true);
