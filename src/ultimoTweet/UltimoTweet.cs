@@ -125,9 +125,9 @@ namespace ultimoTweet
 							}
 							if (key.Equals ("user") && !parameters.ContainsKey ("retweeted_status")) {
 
-								Hashtable parameters2 = (Hashtable)kvp.Value;
+								Hashtable usuario = (Hashtable)kvp.Value;
 
-								foreach(DictionaryEntry kvp2 in parameters2) {
+								foreach(DictionaryEntry kvp2 in usuario) {
 
 									string key2 = (string)kvp2.Key;
 
@@ -139,17 +139,17 @@ namespace ultimoTweet
 
 							}if (key.Equals ("retweeted_status")) {
 
-								Hashtable parameters2 = (Hashtable)kvp.Value;
+								Hashtable retweet = (Hashtable)kvp.Value;
 
-								foreach(DictionaryEntry kvp2 in parameters2) {
+								foreach(DictionaryEntry kvp2 in retweet) {
 
 									string key2 = (string)kvp2.Key;
 
 									if (key2.Equals ("user")) {
 
-										Hashtable parameters3 = (Hashtable)kvp2.Value;
+										Hashtable usuario = (Hashtable)kvp2.Value;
 
-										foreach(DictionaryEntry kvp3 in parameters3) {
+										foreach(DictionaryEntry kvp3 in usuario) {
 
 											string key3 = (string)kvp3.Key;
 
