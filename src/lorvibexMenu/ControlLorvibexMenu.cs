@@ -8,7 +8,7 @@ using Privato;
 namespace lorvibexMenu
 {
     /// <summary>
-    /// Main menu controller: fetches app config from motor.php, gates the menu on version match and
+    /// Event menu controller: fetches app config from motor.php, gates the menu on version match and
     /// event state, and routes scene changes through a camera fade that ends in irAescena.
     /// </summary>
     public class ControlLorvibexMenu : MonoBehaviour
@@ -421,8 +421,8 @@ namespace lorvibexMenu
         }
 
         /// <summary>
-        /// Also clears the validation code, forcing the login flow again, but leaves modoEvento as
-        /// it is.
+        /// Also clears the validation code and opens the login screen, but leaves modoEvento as it
+        /// is.
         /// </summary>
         public void irAconfigApp()
         {

@@ -9,7 +9,7 @@ using Privato;
 
 namespace playerNotificaciones{
 /// <summary>
-/// Paged list of news items, 12 per page, filtered by type; each page is a fresh server request
+/// Paged list of notifications, 12 per page, filtered by type; each page is a fresh server request
 /// that rebuilds the item panels and the pager.
 /// </summary>
 public class ControlPlayerNotificaciones : MonoBehaviour {

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 namespace playerNotificaciones{
 /// <summary>
-/// One row of the news list; keeps the detail text, link and type so the shared detail panel can be
-/// filled on tap.
+/// One row of the notification list; keeps the detail text, link and type so the shared detail
+/// panel can be filled on tap.
 /// </summary>
 public class PanelNotificacion : MonoBehaviour {
 

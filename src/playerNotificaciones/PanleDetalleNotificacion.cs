@@ -5,7 +5,7 @@ using Privato;
 
 	namespace playerNotificaciones{
 	/// <summary>
-	/// Detail view of one news item; the buttons shown depend on type and on whether a link exists.
+	/// Detail view of one notification; the buttons shown depend on type and on whether a link exists.
 	/// </summary>
 	public class PanleDetalleNotificacion : MonoBehaviour {
 		private string miLink;
