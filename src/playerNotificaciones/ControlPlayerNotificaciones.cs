@@ -117,16 +117,14 @@ public class ControlPlayerNotificaciones : MonoBehaviour {
 			CancelInvoke("managerErrorIOS");
 			// The server answers "vacio" when there are no items; it is treated like an empty
 			// reply, as is one that is not a JSON array.
-			if(www.text != string.Empty && www.text != "vacio" && easy.JSON.JsonDecode(www.text) is ArrayList){
+			ArrayList lstNotificaciones = easy.JSON.JsonDecode(www.text) as ArrayList;
+			if(www.text != string.Empty && www.text != "vacio" && lstNotificaciones != null){
 				CancelInvoke("managerErrorIOS");
 				idNotificacionList = new ArrayList ();
 				tipoNotificacionList = new ArrayList ();
 				descripcionNotificacionList = new ArrayList ();
 				descripcionDetalleNotificacionList = new ArrayList ();
 				urlNotificacionList = new ArrayList ();
-
-
-				ArrayList lstNotificaciones = (ArrayList)easy.JSON.JsonDecode(www.text);
 
 				for(int i=0; i<lstNotificaciones.Count; i++){
 					string idNotificacion=string.Empty;

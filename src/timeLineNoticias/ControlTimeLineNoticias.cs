@@ -98,12 +98,10 @@ namespace timeLineNoticias
 
 				// The literal "vacio" is how the server reports an empty feed and is handled the
 				// same as an empty body or one that is not a JSON array.
-				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
+				ArrayList rawData = JSON.JsonDecode (www.text) as ArrayList;
+				if (www.text != string.Empty && www.text != "vacio" && rawData != null) {
 
 					CancelInvoke ("managerErrorIOS");
-
-					// A reply that is not a JSON array took the retry path above.
-					ArrayList rawData = (ArrayList)JSON.JsonDecode (www.text);
 
 					for (int i = 0; i < rawData.Count; i++) {
 					

@@ -87,12 +87,10 @@ namespace timeLineTwitter
 			if (www.error == null) {
 				
 				CancelInvoke ("managerErrorIOS");
-				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
+				ArrayList rawData = JSON.JsonDecode (www.text) as ArrayList;
+				if (www.text != string.Empty && www.text != "vacio" && rawData != null) {
 
 					CancelInvoke ("managerErrorIOS");
-
-					ArrayList rawData = (ArrayList)JSON.JsonDecode (www.text);
-
 
 					for (int i = 0; i < rawData.Count; i++) {
 					

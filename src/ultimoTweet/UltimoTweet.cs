@@ -86,10 +86,8 @@ namespace ultimoTweet
 
 			if (www.error == null) {
 
-				if (www.text != string.Empty && www.text != "vacio" && JSON.JsonDecode (www.text) is ArrayList) {
-
-					ArrayList rawData = (ArrayList)JSON.JsonDecode (www.text);
-
+				ArrayList rawData = JSON.JsonDecode (www.text) as ArrayList;
+				if (www.text != string.Empty && www.text != "vacio" && rawData != null) {
 
 					for (int i = 0; i < rawData.Count; i++) {
 					
